@@ -93,11 +93,11 @@ public class MainMenuManager : MonoBehaviour {
 
 	/// <summary>
 	/// Applies wheel style i to every wheel of the current car, but only when that style's lock
-	/// image is disabled. Otherwise it shows the invalid-selection dialog.
+	/// image is hidden. Otherwise it shows the invalid-selection dialog.
 	/// </summary>
 	public void plates(int i)
 	{
-		if (!WheelLock [i].enabled) {
+		if (!WheelLock [i].gameObject.activeSelf) {
 			for (int j = cars [currentCar].GetComponent<CarsProperty> ().wheels.Length, k = 0; k < j; k++) {
 				cars [currentCar].GetComponent<CarsProperty> ().wheels [k].GetComponent<CarWheelPlateScript> ().Enableselected (i);
 				cars [currentCar].GetComponent<CarsProperty> ().wheels [k].GetComponent<CarWheelPlateScript> ().carid = i;
@@ -114,9 +114,8 @@ public class MainMenuManager : MonoBehaviour {
 	{
 		carornot = false;
 		WheelPurchase = PlayerPrefs.GetString ("WheelPurchase");
-		// This is a substring test on the comma-joined list, so "1" also matches a saved "10" or
-		// "12".
-		if (WheelPurchase.Contains ("" + i)) {
+		// Looks for the whole id in the comma-joined list, so "1" does not match a saved "10".
+		if (("," + WheelPurchase + ",").Contains ("," + i + ",")) {
 			WheelSelectMenu.SetActive (false);
 			WheelDoneButton.SetActive (false);
 			Touchpad.SetActive (true);
@@ -206,6 +205,37 @@ public class MainMenuManager : MonoBehaviour {
 		default:
 			break;
 		}
+	}
+
+	// The eases that ColorButton and MenuButton repeat every 0.1 s: the colour picker grows to full
+	// size or shrinks to nothing, and the menu camera closes in (field of view 40) or backs out (60).
+	// Each tick steps halfway to the target, and on arrival the routine cancels its own repeat.
+	void StartLerp()
+	{
+		ColorPicker.transform.localScale = Vector3.Lerp (ColorPicker.transform.localScale, Vector3.one, 0.5f);
+		if (ColorPicker.transform.localScale == Vector3.one)
+			CancelInvoke ("StartLerp");
+	}
+
+	void StopLerp()
+	{
+		ColorPicker.transform.localScale = Vector3.Lerp (ColorPicker.transform.localScale, Vector3.zero, 0.5f);
+		if (ColorPicker.transform.localScale == Vector3.zero)
+			CancelInvoke ("StopLerp");
+	}
+
+	void CamCWStartLerp()
+	{
+		Camera.GetComponent<Camera> ().fieldOfView = Mathf.Lerp (Camera.GetComponent<Camera> ().fieldOfView, 40, 0.5f);
+		if (Mathf.Approximately (Camera.GetComponent<Camera> ().fieldOfView, 40))
+			CancelInvoke ("CamCWStartLerp");
+	}
+
+	void CamCWStopLerp()
+	{
+		Camera.GetComponent<Camera> ().fieldOfView = Mathf.Lerp (Camera.GetComponent<Camera> ().fieldOfView, 60, 0.5f);
+		if (Mathf.Approximately (Camera.GetComponent<Camera> ().fieldOfView, 60))
+			CancelInvoke ("CamCWStopLerp");
 	}
 
 	public void WheelPriceSetter()
@@ -543,6 +573,9 @@ public class MainMenuManager : MonoBehaviour {
 		int[] ids=new int[cars.Length];
 		for (int j = 0; j < cars.Length; j++) {
 			ids[j]=j;
+			// Each car's wheel flags, style 0 owned, as the "0" in WheelPurchase below says.
+			cars [j].GetComponent<CarsProperty> ().wheelPurchase [0] = 1;
+			PlayerPrefsX.SetIntArray ("WheelPurchase" + j, cars [j].GetComponent<CarsProperty> ().wheelPurchase);
 		}
 		PlayerPrefsX.SetIntArray ("ids",ids);
 
@@ -814,15 +847,17 @@ public class MainMenuManager : MonoBehaviour {
 	{
 		switch (i) {
 		case 1://purchase button
-			// Strict less-than: money exactly equal to the price counts as not enough.
-			if (CarpriceArray [currentCar] < Money) {
+			// Money equal to the price is enough.
+			if (CarpriceArray [currentCar] <= Money) {
 				carornot = true;
 				showPurchaseDialog.SetActive (true);
 			} else {
 				InsufficientMoneyDialog.SetActive (true);
 			}
 			break;
-	
+		case 2://back out of the purchase dialog
+			showPurchaseDialog.SetActive (false);
+			break;
 
 
 		default:
@@ -842,24 +877,28 @@ public class MainMenuManager : MonoBehaviour {
 	{
 		switch (i) {
 		case 1:
-			// The purchase is saved under "PurchaseCar", but the array is loaded from
-			// "PurhcaseCar" and LevelButton saves it under "purchasedCar".
+			// Saved under "PurhcaseCar", the key that FirstLaunch and LoadGameSetting use.
 			purchaseCarArray [currentCar] = 1;
-			PlayerPrefsX.SetIntArray("PurchaseCar",purchaseCarArray);
+			PlayerPrefsX.SetIntArray("PurhcaseCar",purchaseCarArray);
 			Money -= CarpriceArray [currentCar];
+			PlayerPrefs.SetInt ("Money", Money);
 			moneyUpdateText (Money);
 			CarLockImage.gameObject.SetActive (false);
 			showPurchaseDialog.SetActive (false);
 			break;
 
 		case 3:
-			// Here money equal to the price is enough. The bought id is appended to the comma list
+			// Money equal to the price is enough. The bought id is appended to the comma list
 			// that purchaseCode searches.
 			if (Money >= Wheelprice [purchaseWheelId]) {
 				WheelPurchase = PlayerPrefs.GetString ("WheelPurchase");
 				WheelPurchase = WheelPurchase + "," + purchaseWheelId.ToString ();
 				PlayerPrefs.SetString ("WheelPurchase", WheelPurchase);
+				cars [currentCar].GetComponent<CarsProperty> ().wheelPurchase = PlayerPrefsX.GetIntArray ("WheelPurchase" + currentCar);
+				cars [currentCar].GetComponent<CarsProperty> ().wheelPurchase [purchaseWheelId] = 1;
+				PlayerPrefsX.SetIntArray ("WheelPurchase" + currentCar, cars [currentCar].GetComponent<CarsProperty> ().wheelPurchase);
 				Money -= Wheelprice [purchaseWheelId];
+				PlayerPrefs.SetInt ("Money", Money);
 				moneyUpdateText (Money);
 				showPurchaseDialog.SetActive (false);
 				WheelSelectMenu.SetActive (false);
@@ -886,7 +925,7 @@ public class MainMenuManager : MonoBehaviour {
 		PlayerPrefs.SetInt("Level", i);
 		PlayerPrefs.SetInt ("Car", currentCar);
 		PlayerPrefs.SetInt ("Money", Money);
-		PlayerPrefsX.SetIntArray ("purchasedCar",purchaseCarArray);
+		PlayerPrefsX.SetIntArray ("PurhcaseCar",purchaseCarArray);
 		SceneManager.LoadSceneAsync (1);
 	}
 	// back button of the wheel menu
@@ -914,7 +953,7 @@ public class MainMenuManager : MonoBehaviour {
 			PlayerPrefs.SetInt ("Car", currentCar);
 			PlayerPrefs.SetInt ("Level", currentLevel);
 			disableAllCars ();
-			PlayerPrefsX.SetIntArray ("PurchaseCar", purchaseCarArray);
+			PlayerPrefsX.SetIntArray ("PurhcaseCar", purchaseCarArray);
 			PlayerPrefs.SetInt ("Money", Money);
 			break;
 
