@@ -20,9 +20,9 @@ public static class Commands
 	{
 		Begin ();
 		string line;
-		while ((line = Console.ReadLine ()) != null && Run (line)) {
-		}
-		Engine.Quit ();
+		do
+			line = Console.ReadLine ();
+		while (Run (line ?? "quit"));
 	}
 
 	/// <summary>A fresh start: nothing stored, the main menu loaded and its first frame run.</summary>
@@ -30,6 +30,7 @@ public static class Commands
 	{
 		PlayerPrefs.DeleteAll ();
 		Time.timeScale = 1;
+		Scene.LoadAssets ();
 		Engine.Scenes = new Action[] { MenuScene.Build, RaceScene.Build };
 		Engine.Load (0);
 		Engine.Frame (FrameTime);
@@ -54,6 +55,7 @@ public static class Commands
 		string car = w.Length > 2 ? w [2] : "Player";
 		switch (w [0]) {
 		case "quit":
+			Engine.Quit ();
 			return false;
 		case "wait":
 			for (int n = (int)Math.Round (float.Parse (w [1], CultureInfo.InvariantCulture) / FrameTime); n > 0; n--)

@@ -7,11 +7,17 @@ using UnityEngine.UI;
 /// </summary>
 static class Scene
 {
-	public static readonly Material[] CarMaterials = {
-		new Material { name = "CarPaint1", color = new Color (0.8f, 0.1f, 0.1f) },
-		new Material { name = "CarPaint2", color = new Color (0.1f, 0.3f, 0.8f) },
-		new Material { name = "CarPaint3", color = new Color (0.9f, 0.8f, 0.1f) },
-	};
+	public static Material[] CarMaterials;
+
+	/// <summary>The assets as a fresh start loads them.</summary>
+	public static void LoadAssets ()
+	{
+		CarMaterials = new Material[] {
+			new Material { name = "CarPaint1", color = new Color (0.8f, 0.1f, 0.1f) },
+			new Material { name = "CarPaint2", color = new Color (0.1f, 0.3f, 0.8f) },
+			new Material { name = "CarPaint3", color = new Color (0.9f, 0.8f, 0.1f) },
+		};
+	}
 
 	public static GameObject Make (string name, GameObject parent = null, bool active = true)
 	{
