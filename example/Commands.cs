@@ -114,11 +114,7 @@ public static class Commands
 					continue;
 				Type type = m.GetParameters ().Select (p => p.ParameterType).FirstOrDefault ();
 				object value = type == typeof(int) ? int.Parse (arg) : type == typeof(GameObject) ? Find (arg) : (object)arg;
-				try {
-					m.Invoke (b, type == null ? null : new object[] { value });
-				} catch (TargetInvocationException e) {
-					Debug.LogError (e.InnerException.GetType ().Name + ": " + e.InnerException.Message + "\n" + e.InnerException.StackTrace);
-				}
+				Engine.Call (b, m, type == null ? null : new object[] { value });
 				return;
 			}
 		Console.WriteLine ("No control calls " + method);

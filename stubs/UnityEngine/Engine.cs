@@ -153,8 +153,9 @@ namespace UnityEngine
 			return false;
 		}
 
-		// A script's exception is logged and the frame goes on, as in Unity.
-		static void Call (MonoBehaviour b, MethodInfo m, object[] args)
+		// A script's exception is logged and the frame goes on, as in Unity. The start's clicks come
+		// this way too.
+		public static void Call (MonoBehaviour b, MethodInfo m, object[] args)
 		{
 			try {
 				m.Invoke (b, args);
