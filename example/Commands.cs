@@ -25,10 +25,9 @@ public static class Commands
 		while (Run (line ?? "quit"));
 	}
 
-	/// <summary>A fresh start: nothing stored, the main menu loaded and its first frame run.</summary>
+	/// <summary>A start, going on from what is stored: the main menu loaded and its first frame run.</summary>
 	public static void Begin ()
 	{
-		PlayerPrefs.DeleteAll ();
 		Time.timeScale = 1;
 		Scene.LoadAssets ();
 		Engine.Scenes = new Action[] { MenuScene.Build, RaceScene.Build };
@@ -177,6 +176,9 @@ public static class Commands
 		Image image = go.GetComponent<Image> ();
 		if (image)
 			line.Append (" (image " + Format (image.sprite) + ", fill " + image.fillAmount.ToString (CultureInfo.InvariantCulture) + (image.enabled ? ")" : ", disabled)"));
+		MeshRenderer renderer = go.GetComponent<MeshRenderer> ();
+		if (renderer && renderer.sharedMaterial)
+			line.Append (" (paint " + Format (renderer.sharedMaterial.color) + ")");
 		Console.WriteLine (line);
 		for (int i = 0; i < go.transform.childCount; i++)
 			Show (go.transform.GetChild (i).gameObject, depth + 1);

@@ -3,8 +3,9 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Scene 0, the main menu, as its scene file would hold it: MainMenuManager with its menus, dialogs and
-/// inspector data, the three cars (car 0 free, the others priced), the colour pickers, the touch pad,
-/// the menu camera and the garage.
+/// inspector data, the three cars (car 0 free, the others priced; all hidden until the menu shows the
+/// chosen one), the colour pickers (each paints its car's material), the touch pad, the menu camera
+/// and the garage.
 /// </summary>
 static class MenuScene
 {
@@ -23,7 +24,7 @@ static class MenuScene
 		int[,] stats = { { 40, 30, 50, 60 }, { 60, 55, 70, 65 }, { 85, 80, 90, 75 } };
 		m.cars = new GameObject[3];
 		for (int i = 0; i < m.cars.Length; i++) {
-			m.cars [i] = Scene.Make ("Car" + (i + 1), null, i == 0);
+			m.cars [i] = Scene.Make ("Car" + (i + 1), null, false);
 			Scene.Add<MeshRenderer> ("Body", m.cars [i]).sharedMaterial = Scene.CarMaterials [i];
 			CarsProperty car = m.cars [i].AddComponent<CarsProperty> ();
 			car.Speed = stats [i, 0];
@@ -83,6 +84,8 @@ static class MenuScene
 		for (int i = 0; i < m.pickerObject.Length; i++) {
 			ColorPicker picker = Scene.Add<ColorPicker> ("Picker" + (i + 1), m.ColorPicker, false);
 			picker.CurrentColor = Scene.CarMaterials [i].color;
+			Material paint = Scene.CarMaterials [i];
+			picker.onValueChanged += c => paint.color = c;
 			m.pickerObject [i] = picker.gameObject;
 		}
 

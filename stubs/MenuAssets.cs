@@ -1,5 +1,6 @@
 // Stand-ins for the store assets of the main menu: ETCTouchPad (the touch pad that turns the shown
-// car), ColorPicker (its current colour) and RotateAroundC (the menu camera keeps looking at Player).
+// car), ColorPicker (its current colour, handed on to what the scene wires to its change) and
+// RotateAroundC (the menu camera keeps looking at Player).
 using UnityEngine;
 
 public class ETCTouchPad : MonoBehaviour
@@ -16,7 +17,19 @@ public class ETCAxis
 
 public class ColorPicker : MonoBehaviour
 {
-	public Color CurrentColor = new Color (1, 1, 1);
+	// What the scene wires to a change of colour, as its UnityEvent would call it.
+	public event System.Action<Color> onValueChanged;
+
+	Color color = new Color (1, 1, 1);
+
+	public Color CurrentColor {
+		get { return color; }
+		set {
+			color = value;
+			if (onValueChanged != null)
+				onValueChanged (value);
+		}
+	}
 }
 
 public class RotateAroundC : MonoBehaviour

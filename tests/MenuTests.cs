@@ -53,6 +53,9 @@ public class MenuTests : Play
 		Assert.False (Get<Toggle> ("MusicToggle").isOn);
 		Assert.False (Find ("LevelLock2").activeSelf);
 		Assert.True (Find ("LevelLock3").activeSelf);
+		Do ("quit");
+		Commands.Begin ();
+		Assert.Equal (new Color (0, 1, 0), Paint ("Car2").color);
 	}
 
 	[Fact]
@@ -99,9 +102,11 @@ public class MenuTests : Play
 		Assert.Equal ("3000", Get<Text> ("CarMoney").text);
 		Assert.Equal (3000, PlayerPrefs.GetInt ("Money"));
 
-		WinRace ();
-		Assert.Equal ("6000", Get<Text> ("Money").text);
-		Do ("MenuButton 11", "MenuButton 3", "wait 0.6", "MenuButton 7");
+		Do ("MenuButton 13", "EnterLap 0", "MenuButton 27", "wait 6.5", "PauseMenu 4", "wait 0.1");
+		Assert.Equal ("3000", Get<Text> ("Money").text);
+		Assert.True (Shown ("Car2"));
+		Assert.False (Shown ("Car1"));
+		Do ("MenuButton 3", "wait 0.6");
 		Assert.False (Shown ("CarLock"));
 	}
 

@@ -17,6 +17,7 @@ public abstract class Play : IDisposable
 	protected Play ()
 	{
 		Console.SetOut (log);
+		PlayerPrefs.DeleteAll ();
 		Commands.Begin ();
 	}
 

@@ -106,6 +106,7 @@ namespace UnityEngine
 		{
 			foreach (MonoBehaviour b in Live ())
 				Call (b, "OnApplicationQuit", null);
+			PlayerPrefs.Save ();
 		}
 
 		static List<MonoBehaviour> Live ()

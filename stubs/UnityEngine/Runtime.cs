@@ -1,8 +1,11 @@
-// Stand-in for Unity's runtime services that the scripts call: Time, PlayerPrefs (kept in memory),
-// Debug (to standard output), Screen, SleepTimeout, SystemInfo (a desktop here), Handheld and the
-// inspector attributes.
+// Stand-in for Unity's runtime services that the scripts call: Time, PlayerPrefs (kept in
+// PlayerPrefs.txt), Debug (to standard output), Screen, SleepTimeout, SystemInfo (a desktop here),
+// Handheld and the inspector attributes.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -17,7 +20,22 @@ namespace UnityEngine
 
 	public static class PlayerPrefs
 	{
-		static readonly Dictionary<string, object> values = new Dictionary<string, object> ();
+		const string path = "PlayerPrefs.txt";
+		static Dictionary<string, object> stored;
+
+		// The keys, read from the file when first used: a line a key, "int" or "string", the key and
+		// the value, tab-separated. A missing file is an empty store.
+		static Dictionary<string, object> values {
+			get {
+				if (stored == null) {
+					stored = new Dictionary<string, object> ();
+					if (File.Exists (path))
+						foreach (string[] line in File.ReadAllLines (path).Select (l => l.Split (new char[] { '\t' }, 3)))
+							stored [line [1]] = line [0] == "int" ? int.Parse (line [2], CultureInfo.InvariantCulture) : (object)line [2];
+				}
+				return stored;
+			}
+		}
 
 		public static void SetInt (string key, int value) { values [key] = value; }
 
@@ -29,9 +47,12 @@ namespace UnityEngine
 
 		public static bool HasKey (string key) { return values.ContainsKey (key); }
 
-		public static void Save () { }
+		public static void Save ()
+		{
+			File.WriteAllLines (path, values.Select (v => (v.Value is int ? "int\t" : "string\t") + v.Key + "\t" + Convert.ToString (v.Value, CultureInfo.InvariantCulture)));
+		}
 
-		public static void DeleteAll () { values.Clear (); }
+		public static void DeleteAll () { stored = new Dictionary<string, object> (); }
 	}
 
 	public static class Debug
