@@ -388,7 +388,8 @@ public class MainMenuManager : MonoBehaviour {
 			{
 				if(!CarLockImage.gameObject.activeSelf)
 				{
-					// The wheel style of wheel 0 stands for the whole car when styles are saved.
+					// The wheel style of wheel 0 stands for the whole car when styles are saved. The
+					// chosen car is saved too, so the start button races it.
 					int[] ids=new int[cars.Length];
 
 					for (int j = 0; j < cars.Length; j++) {
@@ -396,6 +397,7 @@ public class MainMenuManager : MonoBehaviour {
 
 					}
 					PlayerPrefsX.SetIntArray("ids",ids);
+					PlayerPrefs.SetInt ("Car", currentCar);
 
 					pickerObject [currentCar].SetActive (true);
 					Touchpad.SetActive (false);
