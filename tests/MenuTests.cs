@@ -279,8 +279,9 @@ public class MenuTests : Play
 		Assert.Equal ("1", Get<Text> ("MaxLap").text);
 		Assert.True (Shown ("Player"));
 
-		WinRace ();
-		Do ("MenuButton 11", "MenuButton 3", "wait 0.6", "MenuButton 7", "MenuButton 15", "MenuButton 17", "MenuButton 12", "wait 0.6");
+		Do ("wait 6.5");
+		Win ();
+		Do ("Next", "wait 0.1", "MenuButton 11", "MenuButton 3", "wait 0.6", "MenuButton 7", "MenuButton 15", "MenuButton 17", "MenuButton 12", "wait 0.6");
 		Do ("MenuButton 1", "wait 0.1");
 		Assert.Equal ("Car2", Get<RankingScript> ("Player").CarName);
 	}
