@@ -222,7 +222,7 @@ public class GameManager : MonoBehaviour {
 		present = false;
 
 	   // The int overload of Random.Range excludes the upper bound, so temp stays within AICars.
-	   temp = (int)UnityEngine.Random.Range (0, AICars.Length);
+	   temp = UnityEngine.Random.Range (0, AICars.Length);
 
 
 
@@ -538,7 +538,7 @@ public class GameManager : MonoBehaviour {
 
 			// Assumes RankDisplay.RD.ps is already in finishing order and has at least Name.Length
 			// entries.
-			Name [i].text = RankDisplay.RD.ps [i].gameObject.name.ToString ();
+			Name [i].text = RankDisplay.RD.ps [i].gameObject.name;
 		}
 
 		

@@ -44,7 +44,7 @@ public class LevelManager : MonoBehaviour {
 		for (int i = 0; i < LevelDetail.Length; i++) {
 			if (i == PlayerPrefs.GetInt ("Level")) {
 
-				LevelDetail [PlayerPrefs.GetInt ("Level")].Level.SetActive (true);
+				LevelDetail [i].Level.SetActive (true);
 			} else {
 				LevelDetail [i].Level.SetActive (false);
 			}

@@ -98,7 +98,7 @@ public class MainMenuManager : MonoBehaviour {
 	public void plates(int i)
 	{
 		if (!WheelLock [i].gameObject.activeSelf) {
-			for (int j = cars [currentCar].GetComponent<CarsProperty> ().wheels.Length, k = 0; k < j; k++) {
+			for (int k = 0; k < cars [currentCar].GetComponent<CarsProperty> ().wheels.Length; k++) {
 				cars [currentCar].GetComponent<CarsProperty> ().wheels [k].GetComponent<CarWheelPlateScript> ().Enableselected (i);
 				cars [currentCar].GetComponent<CarsProperty> ().wheels [k].GetComponent<CarWheelPlateScript> ().carid = i;
 			}
@@ -132,7 +132,7 @@ public class MainMenuManager : MonoBehaviour {
 	/// </summary>
 	public void wheelpreview(int i)
 	{
-		for (int j = cars [currentCar].GetComponent<CarsProperty> ().wheels.Length, k = 0; k < j; k++) {
+		for (int k = 0; k < cars [currentCar].GetComponent<CarsProperty> ().wheels.Length; k++) {
 			cars [currentCar].GetComponent<CarsProperty> ().wheels [k].GetComponent<CarWheelPlateScript> ().Enableselected (i);
 			cars [currentCar].GetComponent<CarsProperty> ().wheels [k].GetComponent<CarWheelPlateScript> ().carid = i;
 			purchaseWheelId = i;
@@ -266,13 +266,13 @@ public class MainMenuManager : MonoBehaviour {
 				if(lap.text==string.Empty)
 				{
 					// int.Parse throws if LapText is not a number.
-					PlayerPrefs.SetInt ("Lap",int.Parse(LapText.text.ToString()));
+					PlayerPrefs.SetInt ("Lap",int.Parse(LapText.text));
 					
 				}
 				else
 				{
 					
-					PlayerPrefs.SetInt ("Lap",int.Parse(LapText.text.ToString()));
+					PlayerPrefs.SetInt ("Lap",int.Parse(LapText.text));
 				}
 
 				levelSelectionObject.SetActive (false);
@@ -528,7 +528,7 @@ public class MainMenuManager : MonoBehaviour {
 
 	public void closeDialog(GameObject g)
 	{
-		g.gameObject.SetActive (false);
+		g.SetActive (false);
 	}
 	void Awake()
 	{
@@ -740,12 +740,12 @@ public class MainMenuManager : MonoBehaviour {
 		// OnApplicationQuit resets it to 0 so a fresh start shows the main menu.
 		b=PlayerPrefs.GetInt("IsNext");
 		if (b == 1) {
-			MainMenuObject.gameObject.SetActive (false);
-			levelSelectionObject.gameObject.SetActive (true);
+			MainMenuObject.SetActive (false);
+			levelSelectionObject.SetActive (true);
 		}
 		else {
-			MainMenuObject.gameObject.SetActive (true);
-			levelSelectionObject.gameObject.SetActive (false);
+			MainMenuObject.SetActive (true);
+			levelSelectionObject.SetActive (false);
 		}
 	}
 
@@ -920,7 +920,7 @@ public class MainMenuManager : MonoBehaviour {
 		
 		// Stores the lap count, car, money and colours before the async load starts, so the race
 		// scene can read them.
-		PlayerPrefs.SetInt ("Lap",int.Parse(LapText.text.ToString()));
+		PlayerPrefs.SetInt ("Lap",int.Parse(LapText.text));
 		loadingObject.SetActive (true);
 		LapDialog.SetActive (false);
 		PlayerPrefsX.SetColorArray ("CarColor", carColor);
@@ -947,7 +947,7 @@ public class MainMenuManager : MonoBehaviour {
 		switch (i) {
 
 		case 1:
-			PlayerPrefs.SetInt ("Lap",int.Parse(LapText.text.ToString()));
+			PlayerPrefs.SetInt ("Lap",int.Parse(LapText.text));
 			loadingObject.SetActive (true);
 			PlayerPrefsX.SetColorArray ("CarColor", carColor);
 			// Scene index is currentLevel + 1, since scene 0 is taken to be this menu.

@@ -133,10 +133,8 @@ public class RankingScript : MonoBehaviour
             // fixed boost input of 20 every frame.
             if (GameManager.GMInstance.isPower || GameManager.GMInstance.PowerOn)
             {
-                int i = 20;
-
                 Controller.useNOS = true;
-                Controller.boostInput = i;
+                Controller.boostInput = 20;
                 Controller.NOS();
                 Controller.NOSSound.gameObject.SetActive(true);
 
@@ -608,7 +606,7 @@ public class RankingScript : MonoBehaviour
                 if (Jump)
                 {
                     transform.eulerAngles = new Vector3(0, transform.eulerAngles.y, 0);
-                    gameObject.GetComponent<Rigidbody>().AddForce(transform.forward * (1 * 50));
+                    gameObject.GetComponent<Rigidbody>().AddForce(transform.forward * 50);
                     Jump = false;
                 }
             }
