@@ -31,7 +31,7 @@ static class RaceScene
 		GameManager g = Scene.Add<GameManager> ("GameManager", null);
 		g.MaxAICar = 4;
 		g.raceCars = new GameObject[5];
-		g.instancess = new int[0];
+		g.carNumbers = new int[0];
 		g.InstaPoint = new GameObject[0];
 		g.Boost = new GameObject[0];
 		g.ranks = new Sprite[0];

@@ -4,13 +4,13 @@ using UnityEngine.UI;
 public class CarWheelPlateScript : MonoBehaviour
 {
     public GameObject[] plates;
-    public int carid;
+    public int wheelStyle;
 	public void Start()
 	{
 		// An unsaved key yields 0, showing the first plate; saved values must index plates.
-		carid = PlayerPrefs.GetInt("WheelNo");
+		wheelStyle = PlayerPrefs.GetInt("WheelNo");
 		Disableallplates();
-        plates[carid].SetActive(true);
+        plates[wheelStyle].SetActive(true);
 	}
 	public void Disableallplates()
 	{

@@ -117,8 +117,8 @@ public class GameManager : MonoBehaviour {
 	int roundedTimer;
 	int roundedTotal;
 
-	public int[] instancess;
-	int temp;
+	public int[] carNumbers;
+	int aiCarIndex;
 	public bool present = false;
 
 
@@ -181,9 +181,9 @@ public class GameManager : MonoBehaviour {
 
 		player = (GameObject)Instantiate (PLayerCars[CarValue], InstaPoint [4].transform.position, InstaPoint [4].transform.rotation);
 		player.name = "Player";
-		// Slot 0 of instancess holds the player's car number, so the AI picker can compare against
+		// Slot 0 of carNumbers holds the player's car number, so the AI picker can compare against
 		// it.
-		instancess [0] = player.GetComponent<RankingScript> ().CarNumber;
+		carNumbers [0] = player.GetComponent<RankingScript> ().CarNumber;
 
 		player.GetComponent<RankingScript> ().waypointContainer = WaypointContainer;
 		player.GetComponent<RankingScript> ().WrongWay = WrongWayImage;
@@ -199,10 +199,10 @@ public class GameManager : MonoBehaviour {
 
 		for (int i = 0; i < 4; i++)
 		{
-			// random runs synchronously up to its first yield, so temp is already chosen when the
+			// random runs synchronously up to its first yield, so aiCarIndex is already chosen when the
 			// next line reads it.
 			StartCoroutine(random(i+1));
-			raceCars[i+1] = (GameObject)Instantiate(AICars[temp], InstaPoint [i].transform.position, InstaPoint [i].transform.rotation);
+			raceCars[i+1] = (GameObject)Instantiate(AICars[aiCarIndex], InstaPoint [i].transform.position, InstaPoint [i].transform.rotation);
 			raceCars [i + 1].name = raceCars [i + 1].GetComponent<RankingScript> ().CarName;
 			raceCars[i+1].GetComponent<RankingScript>().waypointContainer = WaypointContainer;
 			raceCars[i+1].GetComponent<RankingScript>().GameOverCollider =GameOverCollider;
@@ -214,24 +214,24 @@ public class GameManager : MonoBehaviour {
     }
 
 	/// <summary>
-	/// Picks an AI prefab index into temp and rejects it if instancess[0..i-1] already holds
-	/// temp+1, retrying by recursion until a free one turns up.
+	/// Picks an AI prefab index into aiCarIndex and rejects it if carNumbers[0..i-1] already holds
+	/// aiCarIndex+1, retrying by recursion until a free one turns up.
 	/// </summary>
 	IEnumerator random(int i)
 	{
 		present = false;
 
-	   // The int overload of Random.Range excludes the upper bound, so temp stays within AICars.
-	   temp = UnityEngine.Random.Range (0, AICars.Length);
+	   // The int overload of Random.Range excludes the upper bound, so aiCarIndex stays within AICars.
+	   aiCarIndex = UnityEngine.Random.Range (0, AICars.Length);
 
 
 
 
 		for(int j=0;j<i;j++)
 		{
-			// Compares against temp+1, which matches only if each AI prefab's CarNumber equals its
+			// Compares against aiCarIndex+1, which matches only if each AI prefab's CarNumber equals its
 			// array index plus one.
-			if (instancess [j] == temp+1) 
+			if (carNumbers [j] == aiCarIndex+1) 
 			{
 				present = true;
 				break;
@@ -244,13 +244,13 @@ public class GameManager : MonoBehaviour {
 
 		if (present) {
 			
-			// The recursive call also runs synchronously, so temp holds the accepted value once
+			// The recursive call also runs synchronously, so aiCarIndex holds the accepted value once
 			// this call returns.
 			StartCoroutine (random (i));
 			
 		} else 
 		{
-			instancess[i]=AICars [temp].GetComponent<RankingScript> ().CarNumber;
+			carNumbers[i]=AICars [aiCarIndex].GetComponent<RankingScript> ().CarNumber;
 			present = false;
 		}
 
@@ -273,7 +273,7 @@ public class GameManager : MonoBehaviour {
 	
 		// Sized MaxAICar + 1 to hold the player's slot plus the AI slots; InstantiateCars writes
 		// indices 0 to 4, so MaxAICar must be at least 4.
-		instancess = new int[MaxAICar + 1];
+		carNumbers = new int[MaxAICar + 1];
 
 		// Chooses the RCC input mode from the device type before the mobile buttons are refreshed.
 		if (SystemInfo.deviceType == DeviceType.Handheld)

@@ -81,7 +81,7 @@ public class MainMenuManager : MonoBehaviour {
 	public RotateAroundC Cam;
 	public int purchaseWheelId;
 	public string WheelPurchase;
-	public int b;
+	public int IsNext;
 	public int UnlockedLevel;
 	public Text ErrorMessage;
 	public GameObject LapDialog;
@@ -100,7 +100,7 @@ public class MainMenuManager : MonoBehaviour {
 		if (!WheelLock [i].gameObject.activeSelf) {
 			for (int k = 0; k < cars [currentCar].GetComponent<CarsProperty> ().wheels.Length; k++) {
 				cars [currentCar].GetComponent<CarsProperty> ().wheels [k].GetComponent<CarWheelPlateScript> ().Enableselected (i);
-				cars [currentCar].GetComponent<CarsProperty> ().wheels [k].GetComponent<CarWheelPlateScript> ().carid = i;
+				cars [currentCar].GetComponent<CarsProperty> ().wheels [k].GetComponent<CarWheelPlateScript> ().wheelStyle = i;
 			}
 		} else
 			invalidSelectionObject.SetActive(true);
@@ -134,9 +134,9 @@ public class MainMenuManager : MonoBehaviour {
 	{
 		for (int k = 0; k < cars [currentCar].GetComponent<CarsProperty> ().wheels.Length; k++) {
 			cars [currentCar].GetComponent<CarsProperty> ().wheels [k].GetComponent<CarWheelPlateScript> ().Enableselected (i);
-			cars [currentCar].GetComponent<CarsProperty> ().wheels [k].GetComponent<CarWheelPlateScript> ().carid = i;
+			cars [currentCar].GetComponent<CarsProperty> ().wheels [k].GetComponent<CarWheelPlateScript> ().wheelStyle = i;
 			purchaseWheelId = i;
-			PlayerPrefs.SetInt ("WheelNo", cars [currentCar].GetComponent<CarsProperty> ().wheels [k].GetComponent<CarWheelPlateScript> ().carid);
+			PlayerPrefs.SetInt ("WheelNo", cars [currentCar].GetComponent<CarsProperty> ().wheels [k].GetComponent<CarWheelPlateScript> ().wheelStyle);
 		}
 	}
 
@@ -339,7 +339,7 @@ public class MainMenuManager : MonoBehaviour {
 			int[] savedid=PlayerPrefsX.GetIntArray ("ids");
 			for (int k = 0; k < cars.Length; k++) {
 				for (int j = 0; j < 4; j++) {
-					cars [k].GetComponent<CarsProperty>().wheels[j].GetComponent<CarWheelPlateScript>().carid = savedid[k];
+					cars [k].GetComponent<CarsProperty>().wheels[j].GetComponent<CarWheelPlateScript>().wheelStyle = savedid[k];
 				}
 		}
 			// Only one arrow is hidden here, and only at either end of the list; otherwise the
@@ -393,7 +393,7 @@ public class MainMenuManager : MonoBehaviour {
 					int[] ids=new int[cars.Length];
 
 					for (int j = 0; j < cars.Length; j++) {
-						ids[j]=cars [j].GetComponent<CarsProperty>().wheels[0].GetComponent<CarWheelPlateScript>().carid;
+						ids[j]=cars [j].GetComponent<CarsProperty>().wheels[0].GetComponent<CarWheelPlateScript>().wheelStyle;
 
 					}
 					PlayerPrefsX.SetIntArray("ids",ids);
@@ -554,8 +554,8 @@ public class MainMenuManager : MonoBehaviour {
 	} 
 	public void OnApplicationQuit()
 	{
-		b = 0;
-		PlayerPrefs.SetInt("IsNext", b);
+		IsNext = 0;
+		PlayerPrefs.SetInt("IsNext", IsNext);
 		PlayerPrefs.Save();
 	}
 	void disableAllCars()
@@ -657,10 +657,10 @@ public class MainMenuManager : MonoBehaviour {
 		// Reads this car's per-wheel flags, where 1 means bought and hides that style's lock. The
 		// array needs at least as many entries as WheelLock.
 		cars [currentCar].GetComponent<CarsProperty> ().wheelPurchase=PlayerPrefsX.GetIntArray ("WheelPurchase"+currentCar);
-		int[] WheelId=cars[currentCar].GetComponent<CarsProperty>().wheelPurchase;
+		int[] wheelPurchase=cars[currentCar].GetComponent<CarsProperty>().wheelPurchase;
 		for(int i=0;i<WheelLock.Length;i++)
 		{
-			if (WheelId [i] == 1) {
+			if (wheelPurchase [i] == 1) {
 				
 				WheelLock [i].gameObject.SetActive (false);
 			} else {
@@ -738,8 +738,8 @@ public class MainMenuManager : MonoBehaviour {
 		moneyUpdateText (PlayerPrefs.GetInt ("Money"));
 		// IsNext equal to 1 opens level selection directly instead of the main menu.
 		// OnApplicationQuit resets it to 0 so a fresh start shows the main menu.
-		b=PlayerPrefs.GetInt("IsNext");
-		if (b == 1) {
+		IsNext=PlayerPrefs.GetInt("IsNext");
+		if (IsNext == 1) {
 			MainMenuObject.SetActive (false);
 			levelSelectionObject.SetActive (true);
 		}

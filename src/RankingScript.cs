@@ -26,7 +26,7 @@ public class RankingScript : MonoBehaviour
     public int LastWayPoint = 0;
     public Image WrongWay;
     [HideInInspector]
-    public int wronpoint = 0;
+    public int wrongPoint = 0;
     [HideInInspector]
     public float direction;
     public string CarName;
@@ -340,12 +340,12 @@ public class RankingScript : MonoBehaviour
                 {
                     if (WrongWay)
                     {
-                        if (wronpoint == 0)
+                        if (wrongPoint == 0)
                         {
-                            wronpoint = currentWaypoint;
+                            wrongPoint = currentWaypoint;
                             // A negative dot product means the last confirmed waypoint lies behind
                             // the car's facing. Here the first backward step only records
-                            // wronpoint, and the warning stays hidden.
+                            // wrongPoint, and the warning stays hidden.
                             Vector3 to = (waypoints[LastWayPoint].transform.position - transform.position).normalized;
                             direction = Vector3.Dot(to, transform.forward);
                             if (direction < 0)
@@ -362,9 +362,9 @@ public class RankingScript : MonoBehaviour
                             // Only a second backward step, to the same or a lower index than the
                             // recorded one, can show the warning. Moving forward again clears the
                             // record and accepts the new index.
-                            if (wronpoint >= currentWaypoint)
+                            if (wrongPoint >= currentWaypoint)
                             {
-                                wronpoint = currentWaypoint;
+                                wrongPoint = currentWaypoint;
                                 Vector3 to = (waypoints[LastWayPoint].transform.position - transform.position).normalized;
                                 direction = Vector3.Dot(to, transform.forward);
                                 if (direction < 0)
@@ -378,7 +378,7 @@ public class RankingScript : MonoBehaviour
                             }
                             else
                             {
-                                wronpoint = 0;
+                                wrongPoint = 0;
                                 WrongWay.enabled = false;
                                 LastWayPoint = currentWaypoint;
                             }
@@ -393,15 +393,15 @@ public class RankingScript : MonoBehaviour
         {
             // When no waypoint is within reach, the car snaps to whichever waypoint is nearest on
             // the flat plane. This lets it recover after skipping points or being respawned.
-            float[] Disarray = new float[waypoints.Count];
+            float[] distances = new float[waypoints.Count];
 
             for (int i = 0; i < waypoints.Count; i++)
             {
-                Vector3 Dis = transform.InverseTransformPoint(new Vector3(waypoints[i].transform.position.x, transform.position.y, waypoints[i].transform.position.z));
-                 Disarray[i] = Dis.magnitude;
+                Vector3 relativePosition = transform.InverseTransformPoint(new Vector3(waypoints[i].transform.position.x, transform.position.y, waypoints[i].transform.position.z));
+                 distances[i] = relativePosition.magnitude;
             }
 
-            float min = Mathf.Min(Disarray);
+            float min = Mathf.Min(distances);
 
             // On the final lap (currentLap == maxlap - 1) the game-over collider is switched on
             // and lap counting is disarmed.
@@ -419,7 +419,7 @@ public class RankingScript : MonoBehaviour
             {
                 // Every index whose distance equals the minimum is handled, so a tie is resolved
                 // in favour of the later index.
-                if (min == Disarray[i])
+                if (min == distances[i])
                 {
                     if (i == waypoints.Count - 1)
                     {
@@ -436,9 +436,9 @@ public class RankingScript : MonoBehaviour
                         {
                             if (WrongWay)
                             {
-                                if (wronpoint == 0)
+                                if (wrongPoint == 0)
                                 {
-                                    wronpoint = currentWaypoint;
+                                    wrongPoint = currentWaypoint;
                                     Vector3 to = (waypoints[LastWayPoint].transform.position - transform.position).normalized;
                                     direction = Vector3.Dot(to, transform.forward);
                                     if (direction < 0)
@@ -452,9 +452,9 @@ public class RankingScript : MonoBehaviour
                                 }
                                 else
                                 {
-                                    if (wronpoint >= currentWaypoint)
+                                    if (wrongPoint >= currentWaypoint)
                                     {
-                                        wronpoint = currentWaypoint;
+                                        wrongPoint = currentWaypoint;
                                         Vector3 to = (waypoints[LastWayPoint].transform.position - transform.position).normalized;
                                         direction = Vector3.Dot(to, transform.forward);
                                         if (direction < 0)
@@ -468,7 +468,7 @@ public class RankingScript : MonoBehaviour
                                     }
                                     else
                                     {
-                                        wronpoint = 0;
+                                        wrongPoint = 0;
                                         WrongWay.enabled = false;
                                         LastWayPoint = currentWaypoint;
                                     }
@@ -501,9 +501,9 @@ public class RankingScript : MonoBehaviour
                         {
                             if (WrongWay)
                             {
-                                if (wronpoint == 0)
+                                if (wrongPoint == 0)
                                 {
-                                    wronpoint = currentWaypoint;
+                                    wrongPoint = currentWaypoint;
                                     Vector3 to = (waypoints[LastWayPoint].transform.position - transform.position).normalized;
                                     direction = Vector3.Dot(to, transform.forward);
                                     if (direction < 0)
@@ -517,9 +517,9 @@ public class RankingScript : MonoBehaviour
                                 }
                                 else
                                 {
-                                    if (wronpoint >= currentWaypoint)
+                                    if (wrongPoint >= currentWaypoint)
                                     {
-                                        wronpoint = currentWaypoint;
+                                        wrongPoint = currentWaypoint;
                                         Vector3 to = (waypoints[LastWayPoint].transform.position - transform.position).normalized;
                                         direction = Vector3.Dot(to, transform.forward);
                                         if (direction < 0)
@@ -533,7 +533,7 @@ public class RankingScript : MonoBehaviour
                                     }
                                     else
                                     {
-                                        wronpoint = 0;
+                                        wrongPoint = 0;
                                         WrongWay.enabled = false;
                                         LastWayPoint = currentWaypoint;
                                     }
@@ -624,33 +624,33 @@ public class RankingScript : MonoBehaviour
         }
     }
 
-    public void OnCollisionEnter(Collision V)
+    public void OnCollisionEnter(Collision collision)
     {
         // After game over, collisions play no sounds and cause no respawns.
         if (!GameManager.GMInstance.gameover)
         {
             if (!AICar)
             {
-                if (V.gameObject.tag == "Vibrate")
+                if (collision.gameObject.tag == "Vibrate")
                 {
                     Handheld.Vibrate();
                 }
-                else if(V.gameObject.tag == "Boat" )
+                else if(collision.gameObject.tag == "Boat" )
                 {
                     GameManager.GMInstance.boatCollision.Play();
                 }
             }
             // Hitting a mountain respawns both player and AI cars.
-            if(V.gameObject.tag == "Mountain")
+            if(collision.gameObject.tag == "Mountain")
             {
                 Spawn();
             }
         }
     }
 
-    public void OnCollisionExit(Collision V)
+    public void OnCollisionExit(Collision collision)
     {
-        if(V.gameObject.tag == "SpeedBreaker")
+        if(collision.gameObject.tag == "SpeedBreaker")
         {
             if(!AICar)
             {

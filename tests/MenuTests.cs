@@ -63,7 +63,7 @@ public class MenuTests : Play
 	{
 		Do ("MenuButton 3");
 		Assert.False (Shown ("CarsMenu"));
-		Assert.Equal (2, Find ("Car3").GetComponent<CarsProperty> ().wheels [0].GetComponent<CarWheelPlateScript> ().carid);
+		Assert.Equal (2, Find ("Car3").GetComponent<CarsProperty> ().wheels [0].GetComponent<CarWheelPlateScript> ().wheelStyle);
 		Do ("wait 0.6");
 		Assert.True (Shown ("CarsMenu"));
 		Assert.False (Shown ("CarPrev"));
@@ -171,7 +171,7 @@ public class MenuTests : Play
 		Do ("MenuButton 11", "MenuButton 3", "wait 0.6", "MenuButton 21", "WheelLockSetting", "plates 0", "plates 3");
 		Assert.False (Shown ("WheelLock4"));
 		Assert.False (Shown ("InvalidSelection"));
-		Assert.Equal (3, Find ("Car1").GetComponent<CarsProperty> ().wheels [0].GetComponent<CarWheelPlateScript> ().carid);
+		Assert.Equal (3, Find ("Car1").GetComponent<CarsProperty> ().wheels [0].GetComponent<CarWheelPlateScript> ().wheelStyle);
 		Do ("MenuButton 23");
 		Assert.False (Shown ("WheelSelectMenu"));
 		Assert.True (Shown ("CarsMenu"));
