@@ -657,10 +657,10 @@ public class MainMenuManager : MonoBehaviour {
 		// Reads this car's per-wheel flags, where 1 means bought and hides that style's lock. The
 		// array needs at least as many entries as WheelLock.
 		cars [currentCar].GetComponent<CarsProperty> ().wheelPurchase=PlayerPrefsX.GetIntArray ("WheelPurchase"+currentCar);
-		int[] wheelPurchase=cars[currentCar].GetComponent<CarsProperty>().wheelPurchase;
+		int[] WheelId=cars[currentCar].GetComponent<CarsProperty>().wheelPurchase;
 		for(int i=0;i<WheelLock.Length;i++)
 		{
-			if (wheelPurchase [i] == 1) {
+			if (WheelId [i] == 1) {
 				
 				WheelLock [i].gameObject.SetActive (false);
 			} else {
